@@ -93,7 +93,6 @@ namespace log4netAPI
     public void KillLogger()
     {
       LogManager.GetRepository(_repoName).Shutdown();
-      LogManager.Shutdown();
 
       //copy logfile
       string callerLogFileName = _callerFileName + "_LOG.txt";

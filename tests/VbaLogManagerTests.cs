@@ -71,5 +71,21 @@ namespace log4netAPI.Tests
       Assert.Equal(new[] { "INFO|unknownLogger|kept" }, File.ReadAllLines(_folder + "Book1.xlsm_LOG.txt"));
       Assert.False(File.Exists(manager.LogFilePath));
     }
+
+    [Fact]
+    public void KillingOneManagerLeavesAnotherLogging()
+    {
+      var first = NewManager("A.xlsm");
+      var second = NewManager("B.xlsm");
+      first.Log.Info("a1");
+      second.Log.Info("b1");
+      first.KillLogger();
+      second.Log.Info("b2");
+
+      Assert.Equal(2, second.LogReader.GetNumberOfLoggedEvents());
+      second.KillLogger();
+      Assert.Equal(new[] { "INFO|unknownLogger|b1", "INFO|unknownLogger|b2" },
+        File.ReadAllLines(_folder + "B.xlsm_LOG.txt"));
+    }
   }
 }
