@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using log4netAPI;
 using Xunit;
 
 namespace log4netAPI.Tests
