@@ -35,11 +35,9 @@ namespace log4netAPI
         {
             try
             {
-                var usingTuples =
-                    GetLoggedEvents()
+                return GetLoggedEvents()
                         .Select(myEvent => Tuple.Create(myEvent.Level.Name, myEvent.RenderedMessage))
                         .ToList();
-                return usingTuples;
             }
             catch (Exception e)
             {
