@@ -61,17 +61,16 @@ namespace log4netAPI
 
       myRepo.Root.AddAppender(rollingFileAppender);
 
-      string storeDataInMemoryAppenderGuid = RandomString(8);
-      MemoryAppender myAppender = new MemoryAppender {Name = storeDataInMemoryAppenderGuid};
-      myAppender.ActivateOptions();
+      MemoryAppender memoryAppender = new MemoryAppender {Name = RandomString(8)};
+      memoryAppender.ActivateOptions();
 
-      myRepo.Root.AddAppender(myAppender);
+      myRepo.Root.AddAppender(memoryAppender);
       // Debug is the lowest of the five levels used, so every message reaches both appenders.
       myRepo.Root.Level = Level.Debug;
       myRepo.Configured = true;
 
 
-      LogReader = new VbaLogReader(myAppender);
+      LogReader = new VbaLogReader(memoryAppender);
       Log = new VbaLog(_repoName);
     }
 
